@@ -23,7 +23,8 @@ namespace Korzh.EasyQuery.Db
         }
     }
 
-    // The data model file: entities with their attributes ({id, caption, type, list}) and the links between them.
+    // The data model file: entities with their attributes ({id, caption, type, list}), the links between them
+    // and the SQL of its lists.
     public class DbModel
     {
         public readonly IDictionary<string, object> Dict;
@@ -40,6 +41,14 @@ namespace Korzh.EasyQuery.Db
         public IDictionary<string, object> SaveToDictionary()
         {
             return Dict;
+        }
+
+        public string ListSql(string name)
+        {
+            object lists, sql = null;
+            if (Dict.TryGetValue("lists", out lists))
+                ((IDictionary<string, object>)lists).TryGetValue(name, out sql);
+            return (string)sql;
         }
 
         internal static IEnumerable<object> Items(IDictionary<string, object> dict, string key)

@@ -45,9 +45,10 @@ check "SaveQuery" test "$(call SaveQuery --data-urlencode "queryJson=$saved" -d 
 check "GetQuery gives the saved query back" test "$(call GetQuery -d queryName=test)" = "$saved"
 
 check "GetList: the resolver's list" test "$(call GetList -d listName=Regions -d sql=)" = '[{"id":"CA","text":"California"},{"id":"OR","text":"Oregon"}]'
-check "GetList: a list by SQL" grep -qF '{"id":"RATTC","text":"Rattlesnake Canyon Grocery, Inc."}' \
-    <<< "$(call GetList -d listName=Customers --data-urlencode 'sql=SELECT CustomerID, City, CompanyName FROM Customers')"
-check "GetList: an unknown list with no SQL" test "$(call GetList -d listName=Cities -d sql=)" = '[]'
+check "GetList: a list by the model's SQL" grep -qF '{"id":"RATTC","text":"Rattlesnake Canyon Grocery, Inc."}' \
+    <<< "$(call GetList -d listName=Customers -d sql=)"
+check "GetList: an unknown list, the client's SQL not run" test "$(call GetList -d listName=Cities \
+    --data-urlencode 'sql=SELECT CustomerID, City, CompanyName FROM Customers')" = '[]'
 
 query='{"modelId":"NWindMDB","columns":["Customers.CompanyName","Orders.OrderID"],"conditions":[
  {"attr":"Customers.Region","op":"InList","values":["NM","OR"]},{"attr":"Customers.CompanyName","op":"StartsWith","values":["Let'"'"'s"]}],"linking":"Any"}'

@@ -138,7 +138,7 @@ namespace EqWebFormsDemo
             var options = new ListRequestOptions
             {
                 listName = listName,
-                sql = sql
+                sql = eqService.GetModel(null).ListSql(listName)
             };
             FlushResult(ListToJson(eqService.GetList(options)));
         }
