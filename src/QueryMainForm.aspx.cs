@@ -28,7 +28,7 @@ public partial class QueryMainForm : System.Web.UI.Page
 
     protected void Page_Load(object sender, System.EventArgs e)
     {
-		string SQL = BuildSql();
+		BuildSql();
     }
 
 
